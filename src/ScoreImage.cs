@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScoreImage : MonoBehaviour
+{
+    Sprite[] imageNumber;
+}
