@@ -20,18 +20,18 @@ public static class Program
             string[] xy = arg.Split(',');
             Vector2 pos = GridManager.roundVec2(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture),
                 float.Parse(xy[1], CultureInfo.InvariantCulture)));
-            if (!GridManager.insideBorder(pos) || GridManager.Tiles[(int)pos.x, (int)pos.y].isHaveImage)
+            int x = (int)pos.x, y = (int)pos.y;
+            if (!GridManager.insideBorder(pos) || GridManager.Tiles[x, y].isHaveImage)
             {
                 Console.WriteLine(arg + " does not fit");
                 continue;
             }
-            Tile tile = GridManager.Tiles[(int)pos.x, (int)pos.y];
-            GridManager.DrawGhost((int)pos.x, (int)pos.y, scene.Piece);
+            GridManager.DrawGhost(x, y, scene.Piece);
             scene.Grid.CheckFullGhost(scene.Piece);
             Console.WriteLine("preview " + arg + ":\n" + Scene.Board());
             GridManager.ClearGhost();
             scene.Manager.ClearCheckFull();
-            tile.SetImage(scene.Block);
+            GridManager.Tiles[x, y].SetImage(scene.Block);
             scene.Grid.CheckFull();
             scene.Run(1.1f);
         }
