@@ -95,6 +95,10 @@ public class Tile : MonoBehaviour
     }
     public void SetImage(Sprite img)
     {
+        // Stops a clear still fading this cell, so the new piece keeps its sprite and colour.
+        StopAllCoroutines();
+        mySpr.DOKill();
+        mySpr.color = GameManager.Ins.GetAbleClr();
         mySpr.sprite = img;
         // CurrentSpr is the sprite ReTurnOriSpr puts back after a preview.
         CurrentSpr = img;

@@ -1,5 +1,5 @@
 // Stand-in for DOTween: DOColor moves a renderer's colour to the target over the duration, in
-// frame time.
+// frame time; DOKill stops it.
 using System.Collections;
 using UnityEngine;
 
@@ -9,8 +9,10 @@ namespace DG.Tweening
     {
         public static void DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
-            Engine.Run(target.gameObject, Fade(target, target.color, endValue, duration));
+            Engine.Run(target, Fade(target, target.color, endValue, duration));
         }
+
+        public static void DOKill(this SpriteRenderer target) => Engine.Stop(target);
 
         static IEnumerator Fade(SpriteRenderer target, Color from, Color to, float duration)
         {

@@ -200,6 +200,7 @@ public class MonoBehaviour : Component
     }
 
     public void StartCoroutine(IEnumerator routine) => Engine.Run(gameObject, routine);
+    public void StopAllCoroutines() => Engine.Stop(gameObject);
     public void StartCoroutine(string method) => StartCoroutine((IEnumerator)GetType().GetMethod(method, Any).Invoke(this, null));
 }
 
@@ -227,7 +228,7 @@ public static class Engine
 {
     class Routine
     {
-        public GameObject owner;
+        public object owner;
         public IEnumerator body;
         public float until;
     }
@@ -259,12 +260,14 @@ public static class Engine
     }
 
     // Runs the routine up to its first yield, then on the frames that it waits for.
-    internal static void Run(GameObject owner, IEnumerator body)
+    internal static void Run(object owner, IEnumerator body)
     {
         var routine = new Routine { owner = owner, body = body };
         if (Resume(routine))
             routines.Add(routine);
     }
+
+    internal static void Stop(object owner) => routines.RemoveAll(r => r.owner == owner);
 
     static bool Resume(Routine routine)
     {

@@ -63,7 +63,9 @@ public class GameTests
         scene.Run(0.9f);
         Assert.Same(scene.Block, At(0, 0).GetSpr());
         Assert.InRange(At(0, 0).GetComponent<SpriteRenderer>().color.a, 0.05f, 0.15f);
+        At(4, 0).SetImage(scene.Piece);
         scene.Run(0.15f);
+        Assert.Equal((scene.Piece, 1f), (At(4, 0).GetSpr(), At(4, 0).GetComponent<SpriteRenderer>().color.a));
         Assert.Null(At(0, 0).GetSpr());
         Assert.Null(At(9, 0).GetSpr());
         Assert.Null(At(0, 9).GetSpr());
