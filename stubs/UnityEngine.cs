@@ -253,7 +253,7 @@ public static class Engine
                 behaviour.enabledNow = false;
         }
         if (!active)
-            routines.RemoveAll(r => r.owner == go);
+            Stop(go);
         foreach (var child in go.transform.children.ToArray())
             if (child.gameObject.activeSelf)
                 SetTreeActive(child.gameObject, active);
