@@ -51,7 +51,7 @@ public class GridManager : MonoBehaviour
         for (int i = 0; i < Width; ++i)
             for (int j = 0; j < Height; ++j)
             {
-                GameObject go = (GameObject)TileObj.Spawn(new Vector2(i, j));
+                GameObject go = TileObj.Spawn(new Vector2(i, j));
                 go.transform.SetParent(RootTile);
                 Tiles[i, j] = go.GetComponent<Tile>();
             }

@@ -107,7 +107,7 @@ public class Tile : MonoBehaviour
 
     void SpawnScore()
     {
-        var bubbleImg = (GameObject)GameManager.Ins.GetBubble().Spawn(transform.position);
+        GameManager.Ins.GetBubble().Spawn(transform.position);
     }
 
     public void SetCheckFullIMG(Sprite spr)
